@@ -255,6 +255,24 @@ namespace synotro.SourceDiff.UI
 		#endregion 
 
 
+		/// <summary>
+		/// アプリケーションのメイン エントリ ポイントです。
+		/// </summary>
+		[STAThread]
+		static void Main(string[] args) 
+		{
+			ApplicationWindow window = new ApplicationWindow();
+			if (args.Length > 0)
+			{
+				window.File1Path = args[0];
+			}
+			if (args.Length > 1)
+			{
+				window.File2Path = args[1];
+			}
+			Application.Run(window);
+		}
+
 		public int MessageID
 		{
 			get { return _MessageID; }
