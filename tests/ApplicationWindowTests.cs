@@ -145,6 +145,7 @@ namespace synotro.SourceDiff.Tests
 			HelpProvider help = (HelpProvider)typeof(ApplicationWindow).GetField("helpProvider1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
 			string folder = Path.GetDirectoryName(typeof(ApplicationWindow).Assembly.Location);
 			Assert.Equal(folder + "\\SourceDiff.chm", help.HelpNamespace);
+			Assert.True(File.Exists(Path.Combine(folder, "SourceDiff.chm")));
 		}
 
 		[Fact]
