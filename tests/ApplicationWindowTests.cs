@@ -53,12 +53,28 @@ namespace synotro.SourceDiff.Tests
 		[Theory]
 		[InlineData(".vb", "Dim x ' y", "<span class=\"kwrd\">Dim</span> x <span class=\"rem\">' y</span>", ".html")]
 		[InlineData(".html", "<p id=\"x\">", "<span class=\"html\">&lt;p</span> <span class=\"attr\">id</span>=<span class=\"str\">\"x\"</span>", ".htm")]
+		[InlineData(".js", "function f() {}", "<span class=\"kwrd\">function</span> f()", ".html")]
 		[InlineData(".txt", "class A", "<span class=\"kwrd\">class</span> A", ".html")]
 		public void Compare_highlights_by_the_base_files_extension(string extension, string line, string expected, string pageExtension)
 		{
 			ApplicationWindow window = Open(Modal.Write("syntax" + extension, line), Modal.Write("syntax2" + extension, line));
 			Assert.Contains(expected, Compare(window));
 			Assert.Equal(pageExtension, Path.GetExtension(window.ResultFilePath));
+		}
+
+		[Fact]
+		public void A_failed_comparison_is_shown()
+		{
+			string[] lines1 = new string[200000], lines2 = new string[200000];
+			for (int i = 0; i < lines1.Length; i++)
+			{
+				lines1[i] = "a" + i;
+				lines2[i] = "b" + i;
+			}
+			ApplicationWindow window = Open(Modal.Write("big1.cs", lines1), Modal.Write("big2.cs", lines2));
+			Func<string> message = Modal.Message();
+			Modal.Click(window, "btnOK");
+			Assert.Contains("***STACK***", message());
 		}
 
 		[Fact]

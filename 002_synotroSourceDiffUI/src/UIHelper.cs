@@ -287,7 +287,7 @@ namespace synotro.SourceDiff.UI
 						formatContens = htmlForamt.FormatCode(formatContens);
 						break;
 					}
-					case ".jis" :
+					case ".js" :
 					{
 						JavaScriptFormat	jFormat = new JavaScriptFormat();
 						jFormat.EmbedStyleSheet = true;
@@ -345,9 +345,10 @@ namespace synotro.SourceDiff.UI
 			} 
 			catch (Exception ex) 
 			{
-				// Errors from diffing, formatting or writing end here. The method returns false
-				// with no message shown.
+				// Errors from diffing, formatting or writing end here: the error and its stack
+				// trace are shown and the method returns false.
 				string message = string.Format("{0}{1}{1}***STACK***{1}{2}",ex.Message,Environment.NewLine,ex.StackTrace);
+				MessageBox.Show(message,"Error");
 				return isResult;
 			} 
 
