@@ -145,13 +145,16 @@ namespace synotro.SourceDiff.Tests
 		public void About_opens_the_version_dialog()
 		{
 			string version = null;
+			Form dialog = null;
 			Modal.Answer(f => f is AboutDlg, f =>
 			{
+				dialog = f;
 				version = f.Controls["lblVersion"].Text;
 				Modal.Click(f, "btnOK");
 			});
 			Open("", "").ContextMenu.MenuItems[1].PerformClick();
 			Assert.Equal("Version " + typeof(AboutDlg).Assembly.GetName().Version, version);
+			Assert.True(dialog.IsDisposed);
 		}
 
 		[Fact]

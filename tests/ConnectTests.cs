@@ -69,9 +69,10 @@ namespace synotro.SourceDiff.Tests
 		public void Exec_compares_the_editors_text_with_the_saved_file()
 		{
 			string saved = Modal.Write("saved.cs", "a", "b", "c");
-			string title = null, label = null, page = null;
+			string title = null, label = null, page = null, buffer = null;
 			string message = Exec(new Document(saved, Modal.Write("edited.cs", "a", "c", "d"), 4), f =>
 			{
+				buffer = ((AddinDailog)f).File0Path;
 				title = f.Text;
 				label = f.Controls["lblFile1"].Text;
 				page = Compare(f, false);
@@ -82,6 +83,7 @@ namespace synotro.SourceDiff.Tests
 			Assert.Contains("<span class=\"mark0\">ADD N 00003:d</span>", page);
 			// Under Mono the shell cannot be asked to open the page, and Exec shows why.
 			Assert.NotNull(message);
+			Assert.False(File.Exists(buffer));
 		}
 
 		[Fact]

@@ -230,15 +230,20 @@ namespace synotro.SourceDiff.Addin
 								sd.File0Path = file0;								// 修正前のファイルパス
 								sd.File1Path = file1;								// 修正後のファイルパス
 								sd.EditTabSize = tabWidth;							// タブ幅
-								if(sd.ShowDialog() == DialogResult.OK)
+								try
 								{
-									// Process.Start on a path opens it with the shell's associated
-									// program for that file type, so ResultFilePath must be a file
-									// the shell can open.
-									Process.Start(sd.ResultFilePath);
-									// The temp file is deleted only on OK; on Cancel, or if the
-									// dialog or Process.Start throws, file0 stays in the temp
-									// folder.
+									if(sd.ShowDialog() == DialogResult.OK)
+									{
+										// Process.Start on a path opens it with the shell's associated
+										// program for that file type, so ResultFilePath must be a file
+										// the shell can open.
+										Process.Start(sd.ResultFilePath);
+									}
+								}
+								finally
+								{
+									// The temp file is deleted on OK, on Cancel and when the dialog
+									// or Process.Start throws.
 									System.IO.File.Delete(file0);					// 一時ファイルの削除
 								}
 								sd.Dispose();

@@ -392,6 +392,7 @@ namespace synotro.SourceDiff.UI
 		{
 			AboutDlg dlg = new AboutDlg();
 			dlg.ShowDialog(this);
+			dlg.Dispose();
 		}
 
 		protected override void WndProc(ref Message m)

@@ -202,6 +202,7 @@ namespace synotro.SourceDiff.UI
 
 			TextFileDiffList stfl = null;
 			TextFileDiffList dtfl = null;
+			string result = null;
 
 			try 
 			{
@@ -229,7 +230,7 @@ namespace synotro.SourceDiff.UI
 				FileInfo fileInfo = new FileInfo(sFile);
 				// GetTempFileName creates an empty .tmp file. It holds the plain diff text only
 				// until it is formatted.
-				string result = Path.GetTempFileName();
+				result = Path.GetTempFileName();
 				Results(result, stfl, dtfl, lstReport, compareSeconds);
 
 
@@ -345,8 +346,12 @@ namespace synotro.SourceDiff.UI
 			} 
 			catch (Exception ex) 
 			{
-				// Errors from diffing, formatting or writing end here: the error and its stack
-				// trace are shown and the method returns false.
+				// Errors from diffing, formatting or writing end here: the .tmp file is removed,
+				// the error and its stack trace are shown and the method returns false.
+				if (result != null)
+				{
+					File.Delete(result);
+				}
 				string message = string.Format("{0}{1}{1}***STACK***{1}{2}",ex.Message,Environment.NewLine,ex.StackTrace);
 				MessageBox.Show(message,"Error");
 				return isResult;
