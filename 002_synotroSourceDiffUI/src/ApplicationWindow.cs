@@ -336,7 +336,7 @@ namespace synotro.SourceDiff.UI
 			// text box fills that box.
 			if( fname.Length == 1 ) 
 			{
-				//ApplicatinであるならUIを介し、テキストボックスではそのまま
+				//ApplicationであるならUIを介し、テキストボックスではそのまま
 				if (sender.GetType() == typeof(ApplicationWindow)) 
 				{
 					if (this.txtFile1.Text == "") 

@@ -28,7 +28,7 @@ namespace synotro.SourceDiff.UI
 
 		Form		UI;
 		AddinDailog		AddinUI;
-		ApplicationWindow ApplicatinUI;
+		ApplicationWindow ApplicationUI;
 
 		string		_File1Path;
 		string		_File2Path;
@@ -37,22 +37,22 @@ namespace synotro.SourceDiff.UI
 
 		#endregion
 
-		public UIHelper(Form Dailog) 
+		public UIHelper(Form Dialog) 
 		{
 			// Exact type match, so a subclass matches neither test. Style then stays at VSAddin
 			// (0) and both typed form references stay null.
-			if (Dailog.GetType() == typeof(AddinDailog))
+			if (Dialog.GetType() == typeof(AddinDailog))
 			{
-				AddinUI  = (AddinDailog)Dailog;
+				AddinUI  = (AddinDailog)Dialog;
 				this.Style = ApplicationStyle.VSAddin;
 			}
-			if (Dailog.GetType() == typeof(ApplicationWindow))
+			if (Dialog.GetType() == typeof(ApplicationWindow))
 			{
-				ApplicatinUI = (ApplicationWindow)Dailog;
+				ApplicationUI = (ApplicationWindow)Dialog;
 				this.Style = ApplicationStyle.StandAlone;
 			}
 
-			this.UI = Dailog;
+			this.UI = Dialog;
 		}
 
 		internal string File1Path
@@ -93,9 +93,9 @@ namespace synotro.SourceDiff.UI
             }
 			else 
 			{
-				ApplicatinUI.helpProvider1.HelpNamespace = GetAppPath() + "\\SourceDiff.chm";
-				ApplicatinUI.txtFile1.Text = this._File1Path;
-				ApplicatinUI.txtFile2.Text = this._File2Path;
+				ApplicationUI.helpProvider1.HelpNamespace = GetAppPath() + "\\SourceDiff.chm";
+				ApplicationUI.txtFile1.Text = this._File1Path;
+				ApplicationUI.txtFile2.Text = this._File2Path;
 			}
 		}
 		#endregion
@@ -131,17 +131,17 @@ namespace synotro.SourceDiff.UI
 				if (!this.ValidFile(dFile))
 				{
 					MessageBox.Show("Source file name is invalid.", "Invalid File");
-					ApplicatinUI.txtFile1.Focus();
+					ApplicationUI.txtFile1.Focus();
 					return isResult;
 				}
 
 				// Read directly from the text box rather than from File2Path.
-				sFile = ApplicatinUI.txtFile2.Text.Trim();
+				sFile = ApplicationUI.txtFile2.Text.Trim();
 
 				if (!ValidFile(sFile))
 				{												 
 					MessageBox.Show("Source file name is invalid.", "Invalid File");
-					ApplicatinUI.txtFile2.Focus();
+					ApplicationUI.txtFile2.Focus();
 					return isResult;
 				}
 			}
@@ -154,7 +154,7 @@ namespace synotro.SourceDiff.UI
 			return isResult;
 		}
 
-		#region Private Methos..etc
+		#region Private Methods..etc
 		//アプリケーションのディレクトリ
 		private static string GetAppPath()
 		{
@@ -235,12 +235,12 @@ namespace synotro.SourceDiff.UI
 
 
 				// diffコンテンツのフォーマット
-				string formatContens;
+				string formatContents;
 				using ( FileStream fs=new FileStream(result, FileMode.Open, FileAccess.Read) ) 
 				{
 					using(StreamReader sr = new StreamReader(fs, Encoding.Default)) 
 					{
-						formatContens = sr.ReadToEnd();
+						formatContents = sr.ReadToEnd();
 						sr.Close();
 					}
 				}
@@ -274,18 +274,18 @@ namespace synotro.SourceDiff.UI
 						vbFormat.Alternate = true;
 						// These are the same line prefixes that Results writes.
 						vbFormat.Marking = new string[] { "ADD", "DEL", "UPD" };
-						formatContens = vbFormat.FormatCode(formatContens);
+						formatContents = vbFormat.FormatCode(formatContents);
 						break;
 					}
 					case ".htm" :
 					case ".html":
 					{
-						HtmlFormat htmlForamt = new HtmlFormat();
-						htmlForamt.EmbedStyleSheet = true;
-						htmlForamt.LineNumbers = false;
-						htmlForamt.Alternate = true;		
-						htmlForamt.Marking = new string[] { "ADD", "DEL", "UPD" };
-						formatContens = htmlForamt.FormatCode(formatContens);
+						HtmlFormat htmlFormat = new HtmlFormat();
+						htmlFormat.EmbedStyleSheet = true;
+						htmlFormat.LineNumbers = false;
+						htmlFormat.Alternate = true;		
+						htmlFormat.Marking = new string[] { "ADD", "DEL", "UPD" };
+						formatContents = htmlFormat.FormatCode(formatContents);
 						break;
 					}
 					case ".js" :
@@ -295,7 +295,7 @@ namespace synotro.SourceDiff.UI
 						jFormat.LineNumbers = false;
 						jFormat.Alternate = true;
 						jFormat.Marking = new string[] { "ADD", "DEL", "UPD" };
-						formatContens = jFormat.FormatCode(formatContens);
+						formatContents = jFormat.FormatCode(formatContents);
 						break;
 					}
 					default:
@@ -305,7 +305,7 @@ namespace synotro.SourceDiff.UI
 						csFormat.LineNumbers = false;
 						csFormat.Alternate = true;
 						csFormat.Marking = new string[] { "ADD", "DEL", "UPD" };
-						formatContens = csFormat.FormatCode(formatContens);
+						formatContents = csFormat.FormatCode(formatContents);
 						break;
 					}
 				}
@@ -330,7 +330,7 @@ namespace synotro.SourceDiff.UI
 					string	html = String.Format("<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.01 Transitional//EN\"><HTML lang=\"ja\"><head><META http-equiv=\"Content-Type\" content=\"text/html; charset=Shift_JIS\"><title>SourceDiff - {0}</title></head><body>", fname);
 					
 					sw.WriteLine(html);
-					sw.Write(formatContens);
+					sw.Write(formatContents);
 					sw.WriteLine("</body></HTML>");
 					sw.Close();
 				}
