@@ -59,7 +59,7 @@ namespace synotro.SourceDiff.Addin
 
 					//Add a control for the command to the tools menu:
 					// ツールメニューに追加する場合
-					CommandBar commandBar = (CommandBar)cmdbars["Tools"];
+					CommandBar commandBar = cmdbars["Tools"];
 					// Position 1 puts the control at the top of the Tools menu.
 					command.AddControl(commandBar, 1);
 				}
@@ -141,7 +141,7 @@ namespace synotro.SourceDiff.Addin
 				// status is never set and the menu item may appear disabled.
 				if(commandName == "SourceDiff.Connect.SourceDiff")
 				{
-					status = (vsCommandStatus)vsCommandStatus.vsCommandStatusEnabled | vsCommandStatus.vsCommandStatusSupported;
+					status = vsCommandStatus.vsCommandStatusEnabled | vsCommandStatus.vsCommandStatusSupported;
 				}
 			}
 		}
